@@ -392,7 +392,7 @@ namespace DevExpress.Xpf.Charts {
             get { return actualView; }
         }
         DevExpress.Charts.Native.Scale ISeriesBase.ArgumentScaleType {
-            get { return ActualXArgumentScaleType; }
+            get { return (DevExpress.Charts.Native.Scale)ActualXArgumentScaleType; }
         }
         /// <summary>
         /// Unlike ArgumentScaleType, this stops at the data source and may still return Auto,
@@ -401,18 +401,18 @@ namespace DevExpress.Xpf.Charts {
         DevExpress.Charts.Native.Scale ISeriesBase.UserArgumentScaleType {
             get {
                 if (argumentXScaleType == ScaleType.Auto)
-                    return GetDataSourceXArgumentScale();
-                return argumentXScaleType;
+                    return (DevExpress.Charts.Native.Scale)GetDataSourceXArgumentScale();
+                return (DevExpress.Charts.Native.Scale)argumentXScaleType;
             }
         }
         DevExpress.Charts.Native.Scale ISeriesBase.ArgumentScaleType2 {
-            get { return ActualYArgumentScaleType; }
+            get { return (DevExpress.Charts.Native.Scale)ActualYArgumentScaleType; }
         }
         DevExpress.Charts.Native.Scale ISeriesBase.UserArgumentScaleType2 {
             get {
                 if (argumentYScaleType == ScaleType.Auto)
-                    return GetDataSourceYArgumentScale();
-                return argumentYScaleType;
+                    return (DevExpress.Charts.Native.Scale)GetDataSourceYArgumentScale();
+                return (DevExpress.Charts.Native.Scale)argumentYScaleType;
             }
         }
         /// <summary>
