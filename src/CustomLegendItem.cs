@@ -80,7 +80,7 @@ namespace DevExpress.Xpf.Charts {
 		bool ILegendVisible.CheckableInLegend { get { return false; } }
 		internal LegendItem CreateLegendItem(Legend legend) {
 			// MarkerBrush is passed through unchanged, so it is null when it has not been set.
-			return new DefaultLegendItem(legend, (ILegendVisible)this, this, Text, MarkerBrush);
+			return new DefaultLegendItem(legend, this, this, Text, MarkerBrush);
 		}
 	}
 }

@@ -459,9 +459,7 @@ namespace DevExpress.Xpf.Charts {
         /// </summary>
         void CopyLabel(Series3D recipient) {
             if (Label != null) {
-                object clonedLabel = GetValue(LabelProperty);
-                if (clonedLabel != null)
-                    recipient.SetValue(LabelProperty, ((ICloneable)clonedLabel).Clone());
+                recipient.SetValue(LabelProperty, Label.Clone());
             } else {
                 BindingPropertiesContainer<SeriesLabel>.Apply(ActualLabel, recipient.ActualLabel);
             }
